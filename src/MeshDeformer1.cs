@@ -115,7 +115,6 @@ public class MeshDeformer1 : MonoBehaviour
             // stood after the previous frame.
             meshCollider.sharedMesh = deformingMesh;
         }
-        NumContactPoints = 0;
         impulse = new Vector3(0, 0, 0);
         // Only the x scale is read, so the object is assumed to be scaled uniformly.
         uniformScale = transform.localScale.x;
@@ -123,6 +122,7 @@ public class MeshDeformer1 : MonoBehaviour
         {
             UpdateVertex(i);
         }//for
+        NumContactPoints = 0;
 
         deformingMesh.vertices = displacedVertices;
 

@@ -37,7 +37,7 @@ public class TacFollowAgent5 : Agent
         rb = GetComponent<Rigidbody>();
         mesh = GetComponent<MeshFilter>().mesh;
         vertices = mesh.vertices;
-        reset = 0;
+        TacFollowAgent2.reset = 0;
     }
     public override void AgentReset()
 
@@ -48,7 +48,7 @@ public class TacFollowAgent5 : Agent
 
         rb.velocity = Vector3.zero;
         NumContactPoints = 0;
-        reset = 1;
+        TacFollowAgent2.reset = 1;
         Debug.Log("Reset");
     }
 

@@ -37,7 +37,7 @@ public class TacReal : Agent
         rb = GetComponent<Rigidbody>();
         mesh = GetComponent<MeshFilter>().mesh;
         vertices = mesh.vertices;
-        reset = 0;
+        TacFollowAgent2.reset = 0;
     }
     public override void AgentReset()
 
@@ -76,7 +76,7 @@ public class TacReal : Agent
 
         rb.velocity = Vector3.zero;
         NumContactPoints = 0;
-        reset = 1;
+        TacFollowAgent2.reset = 1;
         Debug.Log("Reset");
     }
 
