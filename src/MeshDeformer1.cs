@@ -63,7 +63,7 @@ public class MeshDeformer1 : MonoBehaviour
 
         // Each call overwrites the count, the impulse and the points, so only the latest call
         // before an Update is used.
-        NumContactPoints = collision.GetContacts(collision.contacts);
+        NumContactPoints = Mathf.Min(collision.GetContacts(collision.contacts), MaximumContactPoints);
 
         impulse = collision.impulse;
         for (int i = 0; i < NumContactPoints; i++)

@@ -59,8 +59,8 @@ public class TacFollowAgent5 : Agent
         // Observed before clearing, so each contact average reaches the policy once. The value is
         // zero on steps without a new contact.
         AddVectorObs(average_contact);
-        average_contact = new Vector3(0f, 0f, 0f);
         Debug.Log("average_contact: " + average_contact);
+        average_contact = new Vector3(0f, 0f, 0f);
 
         //observe pin position relative to the roll pin
         AddVectorObs(CentralPinPos);

@@ -198,12 +198,15 @@ public class ScriptTests
 
         float[] rest = observations;
         Vector3 contact = new Vector3(0.1f, 1f, 0.1f);
-        for (int i = 0; i < 10; i++)
+        for (int i = 0; i < 100; i++)
         {
             program.Frame("0 0 0.1,1,0.1");
         }
         program.Frame("0 0");
         float[] pushed = observations;
+        // While touching, the weaker pull-back lets the nearest vertex settle over 0.3 away; the
+        // tenfold one would keep every vertex within 0.1.
+        Assert.True(Enumerable.Range(6, rest.Length - 6).Max(i => Math.Abs(pushed[i] - rest[i])) > 0.2f);
         for (int i = 6; i < rest.Length; i += 3)
         {
             Vector3 before = new Vector3(rest[i], rest[i + 1], rest[i + 2]);

@@ -105,5 +105,10 @@ namespace UnityEngine
         {
             return (float)Math.Pow(f, p);
         }
+
+        public static int Min(int a, int b)
+        {
+            return Math.Min(a, b);
+        }
     }
 }
