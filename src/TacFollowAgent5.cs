@@ -102,7 +102,7 @@ public class TacFollowAgent5 : Agent
         
             }
             // For example, offsets (1,0,0), (0,0,1) and (-1,0,2) average to (0,0,1).
-            average_contact = average_contact * 1f / NumContactPoints;
+            average_contact = average_contact / NumContactPoints;
         }
 
     }
