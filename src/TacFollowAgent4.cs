@@ -18,11 +18,6 @@ public class TacFollowAgent4 : Agent
     private List<float> observation = new List<float>();
     int NumContactPoints;
 
-    /// <summary>
-    /// Shared with MeshDeformer1, which redraws its parameters when this is 1 and then sets it back
-    /// to 0.
-    /// </summary>
-    public static int reset;
     private Vector3 CentralPinPos;
     private int[] vertex_list = new int[] { 2386, 4249, 4064, 3888, 3730, 3582, 2581, 3406, 4284, 4101, 3925, 3768, 3631, 2777, 2547, 2337, 4320, 4136, 3959, 3804, 3662, 2948, 2741, 2515, 3392, 4356, 4169, 3996, 3840, 3680, 3102, 2911, 2707, 2484, 2304, 4387, 4201, 4013, 3823, 3646, 3238, 3069, 2876, 2671, 2450, 2275, 4404, 4186, 3979, 3786, 6578, 3213, 3034, 2846, 2635, 2435, 2287, 4372, 4153, 3943, 3758, 3170, 3000, 2829, 2653, 2467, 2321, 4338, 4118, 3907, 3152, 3017, 2860, 2689, 2499, 2353, 4302, 4083, 3186, 3051, 2893, 2723, 2530, 2371, 4266, 3221, 3084, 2931, 2760, 2563, 2404 };
     float movement;
